@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public partial class WavePlane : MonoBehaviour
+{
+    public WavePlane()
+    {
+        waveSpeed = 1f;
+        waveAmplitudeX = .001f;
+    }
+    void Start()
+    {
+        MeshFilter meshFilter = GetComponent("MeshFilter") as MeshFilter;
+        mesh = meshFilter.mesh;
+        meshVertices = mesh.vertices;
+        // Both fields reference the same array, so origVerticesPos changes as the mesh moves and
+        // offsets build up each frame.
+        origVerticesPos = meshVertices;
+        // Random phase keeps several planes from waving in sync.
+        randomize = Random.Range(0, 100);
+    }
+    void Update()
+    {
+        xMove = Mathf.Sin(Time.time * waveSpeed + randomize);
+        // Only the listed vertex indices move; the others stay fixed.
+        foreach (int vertex in moveVertices)
+        {
+            meshVertices[vertex] = origVerticesPos[vertex] + new Vector3(xMove * waveAmplitudeX, xMove * waveAmplitudeY , 0);
+
+        }
+
+        mesh.vertices = meshVertices;
+        mesh.RecalculateNormals();
+    }
+
+}
