@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class CameraControl : MonoBehaviour
 {
+    public float FollowSpeed;
+    Transform Follow;
+    SpriteRenderer flash;
+    float yLevel, fadeTarget;
     public CameraControl()
     {
         FollowSpeed = 2;

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class Entity : MonoBehaviour
 {
+    public bool Alive;
     public Entity()
     {
         Alive = true;

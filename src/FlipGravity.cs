@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class FlipGravity : MonoBehaviour
 {
+    public Vector2 TeleportOffset;
+    public float VelocityMultiplier;
+    public Transform EnterEffect, ExitEffect;
     public FlipGravity()
     {
         TeleportOffset = new Vector2(0, 20);

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class Goal : MonoBehaviour {
+	Animator animator;
 
 	// Use this for initialization
 	void Start () {

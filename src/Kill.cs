@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class Kill : MonoBehaviour
 {
+    public float DestroyIn;
     public Kill()
     {
         DestroyIn = 1f;

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class ParticleFix : MonoBehaviour
 {
+    public string SortingLayer;
     public ParticleFix()
     {
         SortingLayer = "Platforms";

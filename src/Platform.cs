@@ -1,6 +1,11 @@
 using UnityEngine;
 
 public partial class Platform : MonoBehaviour {
+    public float Distance, TimeScale;
+    public bool Kill;
+    Vector3 target, delta;
+    Animator animator;
+    bool flyOut;
     public Platform()
     {
         Distance = 3;

@@ -2,6 +2,12 @@ using UnityEngine;
 
 public partial class Player : Entity 
 {
+    public float Acceleration, Retardation, MaxMoveSpeed, JumpForce, GroundingDistance, RayDistance;
+    public LayerMask JumpLayers;
+    public AudioClip LandSound, JumpSound, PortalSound;
+    float xScale, drag, timeSinceLanded, timeSincePlayedRunSound, jumpAmount;
+    bool Grounded, hasJumped, isJumping;
+    Animator animator;
     public Player()
     {
         Acceleration = 10;

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class WavePlane : MonoBehaviour
 {
+    public float waveSpeed, waveAmplitudeX, waveAmplitudeY;
+    public int[] moveVertices;
+    Mesh mesh;
+    Vector3[] meshVertices, origVerticesPos;
+    float randomize, xMove;
     public WavePlane()
     {
         waveSpeed = 1f;
