@@ -32,7 +32,7 @@ public static class Program
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         Input.held = new HashSet<string>(words.Skip(1));
-        for (int i = 0; i < int.Parse(words[0]); ++i)
+        for (int i = int.Parse(words[0]); i > 0; --i)
         {
             Application.Frame();
         }
