@@ -17,9 +17,8 @@ public partial class WavePlane : MonoBehaviour
         MeshFilter meshFilter = GetComponent("MeshFilter") as MeshFilter;
         mesh = meshFilter.mesh;
         meshVertices = mesh.vertices;
-        // Both fields reference the same array, so origVerticesPos changes as the mesh moves and
-        // offsets build up each frame.
-        origVerticesPos = meshVertices;
+        // A copy, so the vertices wave around their rest positions.
+        origVerticesPos = (Vector3[])meshVertices.Clone();
         // Random phase keeps several planes from waving in sync.
         randomize = Random.Range(0, 100);
     }

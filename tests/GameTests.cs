@@ -188,5 +188,10 @@ public class GameTests
         var vertices = Object.FindObjectOfType<MeshFilter>().mesh.vertices;
         Assert.Equal(new Vector3(), vertices[1]);
         Assert.NotEqual(new Vector3(), vertices[2]);
+        for (int i = 0; i < 100; ++i)
+        {
+            Assert.InRange(vertices[2].y, -.001f, .001f);
+            Play("1");
+        }
     }
 }
