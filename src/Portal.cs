@@ -1,12 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Empty behaviour; it can serve only as a marker component.
+/// </summary>
 public class Portal : MonoBehaviour {
-    /// <summary>
-    /// Empty behaviour; it can serve only as a marker component.
-    /// </summary>
-    public Portal()
-    {
-    }
     // Use this for initialization
     void Start () {
     

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class TitleScreen : MonoBehaviour {
 
-    public TitleScreen()
-    {
-    }
     // Use this for initialization
     void Start () {
 	

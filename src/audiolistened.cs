@@ -1,12 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Empty behaviour with no fields or logic.
+/// </summary>
 public class audiolistened : MonoBehaviour {
-    /// <summary>
-    /// Empty behaviour with no fields or logic.
-    /// </summary>
-    public audiolistened() {
-    }
-
     // Use this for initialization
     void Start() {
 
