@@ -126,8 +126,7 @@ public partial class Player : Entity
 
     void FixedUpdate()
     {
-        var move = rigidbody2D.velocity;
-        var x = move.x;
+        var x = rigidbody2D.velocity.x;
         if(Input.GetAxis("Horizontal") == 0)
         {
             if(Grounded)
@@ -148,9 +147,7 @@ public partial class Player : Entity
                 Mathf.Min(MaxMoveSpeed, Mathf.Max(-MaxMoveSpeed, x)),
                 rigidbody2D.velocity.y);
         
-        var bonus = new Vector2(Input.GetAxis("Horizontal") * Acceleration, 0);
-        
-        rigidbody2D.AddForce(bonus);
+        rigidbody2D.AddForce(new Vector2(Input.GetAxis("Horizontal") * Acceleration, 0));
     }
 
     void Jump()
